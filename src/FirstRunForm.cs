@@ -1,0 +1,377 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace MCiTunesSynchronizer
+{
+    public class FirstRunForm : Form
+    {
+        protected event ContinueButtonHandler UpdateButton;
+        protected event ContinueButtonHandler InvokeUpdateButton;
+
+        protected delegate void ContinueButtonHandler(bool enable, string text);
+
+        Thread _thread;
+        bool _expired;
+
+        public bool ClickedContinue = false;
+        public string LicenseKey = string.Empty;
+        public string LicenseName = string.Empty;
+
+        IContainer components = null;
+        Button buyButton;
+        GroupBox groupBox1;
+        Label label5;
+        Label label4;
+        TextBox keyBox;
+        TextBox nameBox;
+        Label label1;
+        PictureBox logoBox;
+        Button continueButton;
+        Label registerLabel2;
+        Label label11;
+        Label label7;
+        Label label10;
+        Label label9;
+        Label label8;
+        Label label6;
+        Label registerLabel1;
+        
+        public FirstRunForm(bool expired)
+        {
+            InitializeComponent();
+
+            _expired = expired;
+
+            if (_expired)
+            {
+                registerLabel1.Text = "Your 30-day trial has expired.";
+                registerLabel2.Text = "To continue, please register.";
+
+                continueButton.Text = "Exit";
+                continueButton.Enabled = true;
+            }
+            else
+            {
+                continueButton.Enabled = false;
+
+                InvokeUpdateButton += new ContinueButtonHandler(FirstRunForm_InvokeUpdateButton);
+                UpdateButton += new ContinueButtonHandler(FirstRunForm_UpdateButton);
+
+                // spin up the thread to enable the continue button
+                _thread = new Thread(new ThreadStart(DoContinueButton));
+                _thread.Start();
+            }
+        }
+
+        void FirstRunForm_InvokeUpdateButton(bool enable, string text)
+        {
+            continueButton.Text = text;
+            continueButton.Enabled = enable;
+            continueButton.Refresh();
+        }
+
+        void FirstRunForm_UpdateButton(bool enable, string text)
+        {
+            this.Invoke(InvokeUpdateButton, enable, text);
+        }
+
+        void buyButton_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Process.Start("http://www.vendor.example/mcis.html");
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, AboutBox.AssemblyTitle);
+            }
+        }
+
+        void continueButton_Click(object sender, EventArgs e)
+        {
+            ClickedContinue = true;
+            LicenseKey = keyBox.Text.Trim();
+            LicenseName = nameBox.Text.Trim();
+            Close();
+        }
+
+        void DoContinueButton()
+        {
+            for (int i = 5; i >= 0; i--)
+            {
+                Thread.Sleep(1000);
+                UpdateButton(false, string.Format("Continue ({0})", i));
+            }
+            UpdateButton(true, "Continue");
+        }
+
+        void FirstRunForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (_thread != null)
+            {
+                _thread.Abort();
+            }
+        }
+
+        void nameBox_TextChanged(object sender, EventArgs e)
+        {
+            ValidateText();
+        }
+
+        void keyBox_TextChanged(object sender, EventArgs e)
+        {
+            ValidateText();
+        }
+
+        void ValidateText()
+        {
+            if (_expired)
+            {
+                if (nameBox.Text.Trim() != string.Empty &&
+                    keyBox.Text.Trim() != string.Empty)
+                {
+                    continueButton.Text = "Continue";
+                }
+                else
+                {
+                    continueButton.Text = "Exit";
+                }
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        void InitializeComponent()
+        {
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(FirstRunForm));
+            groupBox1 = new GroupBox();
+            label5 = new Label();
+            label4 = new Label();
+            keyBox = new TextBox();
+            nameBox = new TextBox();
+            label1 = new Label();
+            continueButton = new Button();
+            buyButton = new Button();
+            logoBox = new PictureBox();
+            registerLabel2 = new Label();
+            label11 = new Label();
+            label7 = new Label();
+            label10 = new Label();
+            label9 = new Label();
+            label8 = new Label();
+            label6 = new Label();
+            registerLabel1 = new Label();
+            groupBox1.SuspendLayout();
+            ((ISupportInitialize)logoBox).BeginInit();
+            SuspendLayout();
+            // 
+            // groupBox1
+            // 
+            groupBox1.Controls.Add(label5);
+            groupBox1.Controls.Add(label4);
+            groupBox1.Controls.Add(keyBox);
+            groupBox1.Controls.Add(nameBox);
+            groupBox1.Location = new Point(12, 83);
+            groupBox1.Name = "groupBox1";
+            groupBox1.Size = new Size(288, 85);
+            groupBox1.TabIndex = 15;
+            groupBox1.TabStop = false;
+            groupBox1.Text = "License";
+            // 
+            // label5
+            // 
+            label5.AutoSize = true;
+            label5.Location = new Point(26, 51);
+            label5.Name = "label5";
+            label5.Size = new Size(25, 13);
+            label5.TabIndex = 2;
+            label5.Text = "Key";
+            // 
+            // label4
+            // 
+            label4.AutoSize = true;
+            label4.Location = new Point(16, 25);
+            label4.Name = "label4";
+            label4.Size = new Size(35, 13);
+            label4.TabIndex = 0;
+            label4.Text = "Name";
+            // 
+            // keyBox
+            // 
+            keyBox.Location = new Point(57, 48);
+            keyBox.Name = "keyBox";
+            keyBox.Size = new Size(210, 20);
+            keyBox.TabIndex = 3;
+            keyBox.TextChanged += new EventHandler(keyBox_TextChanged);
+            // 
+            // nameBox
+            // 
+            nameBox.Location = new Point(57, 22);
+            nameBox.Name = "nameBox";
+            nameBox.Size = new Size(161, 20);
+            nameBox.TabIndex = 1;
+            nameBox.TextChanged += new EventHandler(nameBox_TextChanged);
+            // 
+            // label1
+            // 
+            label1.AutoSize = true;
+            label1.Location = new Point(76, 14);
+            label1.Name = "label1";
+            label1.Size = new Size(134, 13);
+            label1.TabIndex = 12;
+            label1.Text = "MCiS © Jane Doe 2010";
+            // 
+            // continueButton
+            // 
+            continueButton.Enabled = false;
+            continueButton.Location = new Point(118, 183);
+            continueButton.Name = "continueButton";
+            continueButton.Size = new Size(76, 26);
+            continueButton.TabIndex = 17;
+            continueButton.Text = "Continue";
+            continueButton.UseVisualStyleBackColor = true;
+            continueButton.Click += new EventHandler(continueButton_Click);
+            // 
+            // buyButton
+            // 
+            buyButton.Cursor = Cursors.Hand;
+            buyButton.FlatAppearance.BorderColor = SystemColors.Control;
+            buyButton.FlatAppearance.BorderSize = 0;
+            buyButton.FlatAppearance.MouseDownBackColor = SystemColors.Control;
+            buyButton.FlatAppearance.MouseOverBackColor = SystemColors.Control;
+            buyButton.FlatStyle = FlatStyle.Flat;
+            buyButton.Image = Properties.Resources.btn_buynowCC_LG;
+            buyButton.Location = new Point(72, 222);
+            buyButton.Name = "buyButton";
+            buyButton.Size = new Size(166, 54);
+            buyButton.TabIndex = 18;
+            buyButton.UseVisualStyleBackColor = true;
+            buyButton.Click += new EventHandler(buyButton_Click);
+            // 
+            // logoBox
+            // 
+            logoBox.Image = Properties.Resources.HP_iTunes_icon;
+            logoBox.Location = new Point(17, 13);
+            logoBox.Name = "logoBox";
+            logoBox.Size = new Size(51, 50);
+            logoBox.TabIndex = 16;
+            logoBox.TabStop = false;
+            // 
+            // registerLabel2
+            // 
+            registerLabel2.AutoSize = true;
+            registerLabel2.Location = new Point(76, 50);
+            registerLabel2.Name = "registerLabel2";
+            registerLabel2.Size = new Size(140, 13);
+            registerLabel2.TabIndex = 26;
+            registerLabel2.Text = "after your 30-day trial period.";
+            // 
+            // label11
+            // 
+            label11.AutoSize = true;
+            label11.Location = new Point(72, 321);
+            label11.Name = "label11";
+            label11.Size = new Size(160, 13);
+            label11.TabIndex = 25;
+            label11.Text = "entitles you to a year of updates.";
+            // 
+            // label7
+            // 
+            label7.AutoSize = true;
+            label7.Location = new Point(55, 306);
+            label7.Name = "label7";
+            label7.Size = new Size(199, 13);
+            label7.TabIndex = 24;
+            label7.Text = "Registering removes this nag screen and";
+            // 
+            // label10
+            // 
+            label10.AutoSize = true;
+            label10.Location = new Point(94, 367);
+            label10.Name = "label10";
+            label10.Size = new Size(113, 13);
+            label10.TabIndex = 23;
+            label10.Text = "Please allow 24 hours.";
+            // 
+            // label9
+            // 
+            label9.AutoSize = true;
+            label9.Location = new Point(80, 352);
+            label9.Name = "label9";
+            label9.Size = new Size(138, 13);
+            label9.TabIndex = 22;
+            label9.Text = "containing your license key.";
+            // 
+            // label8
+            // 
+            label8.AutoSize = true;
+            label8.Location = new Point(42, 337);
+            label8.Name = "label8";
+            label8.Size = new Size(225, 13);
+            label8.TabIndex = 21;
+            label8.Text = "On registering, you will shortly receive an email";
+            // 
+            // label6
+            // 
+            label6.AutoSize = true;
+            label6.Location = new Point(21, 291);
+            label6.Name = "label6";
+            label6.Size = new Size(271, 13);
+            label6.TabIndex = 20;
+            label6.Text = "Registering MC && iTunes Synchronizer costs $12 (USD).";
+            // 
+            // registerLabel1
+            // 
+            registerLabel1.AutoSize = true;
+            registerLabel1.Location = new Point(76, 35);
+            registerLabel1.Name = "registerLabel1";
+            registerLabel1.Size = new Size(195, 13);
+            registerLabel1.TabIndex = 19;
+            registerLabel1.Text = "Please consider registering this software";
+            // 
+            // FirstRunForm
+            // 
+            AutoScaleDimensions = new SizeF(6F, 13F);
+            AutoScaleMode = AutoScaleMode.Font;
+            ClientSize = new Size(312, 395);
+            Controls.Add(registerLabel2);
+            Controls.Add(label11);
+            Controls.Add(label7);
+            Controls.Add(label10);
+            Controls.Add(label9);
+            Controls.Add(label8);
+            Controls.Add(label6);
+            Controls.Add(registerLabel1);
+            Controls.Add(buyButton);
+            Controls.Add(groupBox1);
+            Controls.Add(label1);
+            Controls.Add(logoBox);
+            Controls.Add(continueButton);
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            Icon = (Icon)resources.GetObject("$this.Icon");
+            MaximizeBox = false;
+            MinimizeBox = false;
+            Name = "FirstRunForm";
+            ShowIcon = false;
+            ShowInTaskbar = false;
+            Text = "MC & iTunes Synchronizer";
+            FormClosing += new FormClosingEventHandler(FirstRunForm_FormClosing);
+            groupBox1.ResumeLayout(false);
+            groupBox1.PerformLayout();
+            ((ISupportInitialize)logoBox).EndInit();
+            ResumeLayout(false);
+            PerformLayout();
+        }
+    }
+}
