@@ -23,9 +23,9 @@ namespace MCiTunesSynchronizer
 
         IContainer components = null;
         Button buyButton;
-        GroupBox groupBox1;
-        Label label5;
-        Label label4;
+        GroupBox licenseGroupBox;
+        Label keyLabel;
+        Label nameLabel;
         TextBox keyBox;
         TextBox nameBox;
         Label label1;
@@ -155,9 +155,9 @@ namespace MCiTunesSynchronizer
         void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(FirstRunForm));
-            groupBox1 = new GroupBox();
-            label5 = new Label();
-            label4 = new Label();
+            licenseGroupBox = new GroupBox();
+            keyLabel = new Label();
+            nameLabel = new Label();
             keyBox = new TextBox();
             nameBox = new TextBox();
             label1 = new Label();
@@ -172,40 +172,40 @@ namespace MCiTunesSynchronizer
             label8 = new Label();
             label6 = new Label();
             registerLabel1 = new Label();
-            groupBox1.SuspendLayout();
+            licenseGroupBox.SuspendLayout();
             ((ISupportInitialize)logoBox).BeginInit();
             SuspendLayout();
             // 
-            // groupBox1
+            // licenseGroupBox
             // 
-            groupBox1.Controls.Add(label5);
-            groupBox1.Controls.Add(label4);
-            groupBox1.Controls.Add(keyBox);
-            groupBox1.Controls.Add(nameBox);
-            groupBox1.Location = new Point(12, 83);
-            groupBox1.Name = "groupBox1";
-            groupBox1.Size = new Size(288, 85);
-            groupBox1.TabIndex = 15;
-            groupBox1.TabStop = false;
-            groupBox1.Text = "License";
+            licenseGroupBox.Controls.Add(keyLabel);
+            licenseGroupBox.Controls.Add(nameLabel);
+            licenseGroupBox.Controls.Add(keyBox);
+            licenseGroupBox.Controls.Add(nameBox);
+            licenseGroupBox.Location = new Point(12, 83);
+            licenseGroupBox.Name = "licenseGroupBox";
+            licenseGroupBox.Size = new Size(288, 85);
+            licenseGroupBox.TabIndex = 15;
+            licenseGroupBox.TabStop = false;
+            licenseGroupBox.Text = "License";
             // 
-            // label5
+            // keyLabel
             // 
-            label5.AutoSize = true;
-            label5.Location = new Point(26, 51);
-            label5.Name = "label5";
-            label5.Size = new Size(25, 13);
-            label5.TabIndex = 2;
-            label5.Text = "Key";
+            keyLabel.AutoSize = true;
+            keyLabel.Location = new Point(26, 51);
+            keyLabel.Name = "keyLabel";
+            keyLabel.Size = new Size(25, 13);
+            keyLabel.TabIndex = 2;
+            keyLabel.Text = "Key";
             // 
-            // label4
+            // nameLabel
             // 
-            label4.AutoSize = true;
-            label4.Location = new Point(16, 25);
-            label4.Name = "label4";
-            label4.Size = new Size(35, 13);
-            label4.TabIndex = 0;
-            label4.Text = "Name";
+            nameLabel.AutoSize = true;
+            nameLabel.Location = new Point(16, 25);
+            nameLabel.Name = "nameLabel";
+            nameLabel.Size = new Size(35, 13);
+            nameLabel.TabIndex = 0;
+            nameLabel.Text = "Name";
             // 
             // keyBox
             // 
@@ -354,7 +354,7 @@ namespace MCiTunesSynchronizer
             Controls.Add(label6);
             Controls.Add(registerLabel1);
             Controls.Add(buyButton);
-            Controls.Add(groupBox1);
+            Controls.Add(licenseGroupBox);
             Controls.Add(label1);
             Controls.Add(logoBox);
             Controls.Add(continueButton);
@@ -367,8 +367,8 @@ namespace MCiTunesSynchronizer
             ShowInTaskbar = false;
             Text = "MC & iTunes Synchronizer";
             FormClosing += new FormClosingEventHandler(FirstRunForm_FormClosing);
-            groupBox1.ResumeLayout(false);
-            groupBox1.PerformLayout();
+            licenseGroupBox.ResumeLayout(false);
+            licenseGroupBox.PerformLayout();
             ((ISupportInitialize)logoBox).EndInit();
             ResumeLayout(false);
             PerformLayout();
