@@ -28,16 +28,16 @@ namespace MCiTunesSynchronizer
         Label nameLabel;
         TextBox keyBox;
         TextBox nameBox;
-        Label label1;
+        Label copyrightLabel;
         PictureBox logoBox;
         Button continueButton;
         Label registerLabel2;
-        Label label11;
-        Label label7;
-        Label label10;
-        Label label9;
-        Label label8;
-        Label label6;
+        Label benefitLabel2;
+        Label benefitLabel1;
+        Label emailLabel3;
+        Label emailLabel2;
+        Label emailLabel1;
+        Label priceLabel;
         Label registerLabel1;
         
         public FirstRunForm(bool expired)
@@ -160,17 +160,17 @@ namespace MCiTunesSynchronizer
             nameLabel = new Label();
             keyBox = new TextBox();
             nameBox = new TextBox();
-            label1 = new Label();
+            copyrightLabel = new Label();
             continueButton = new Button();
             buyButton = new Button();
             logoBox = new PictureBox();
             registerLabel2 = new Label();
-            label11 = new Label();
-            label7 = new Label();
-            label10 = new Label();
-            label9 = new Label();
-            label8 = new Label();
-            label6 = new Label();
+            benefitLabel2 = new Label();
+            benefitLabel1 = new Label();
+            emailLabel3 = new Label();
+            emailLabel2 = new Label();
+            emailLabel1 = new Label();
+            priceLabel = new Label();
             registerLabel1 = new Label();
             licenseGroupBox.SuspendLayout();
             ((ISupportInitialize)logoBox).BeginInit();
@@ -223,14 +223,14 @@ namespace MCiTunesSynchronizer
             nameBox.TabIndex = 1;
             nameBox.TextChanged += new EventHandler(nameBox_TextChanged);
             // 
-            // label1
+            // copyrightLabel
             // 
-            label1.AutoSize = true;
-            label1.Location = new Point(76, 14);
-            label1.Name = "label1";
-            label1.Size = new Size(134, 13);
-            label1.TabIndex = 12;
-            label1.Text = "MCiS © Jane Doe 2010";
+            copyrightLabel.AutoSize = true;
+            copyrightLabel.Location = new Point(76, 14);
+            copyrightLabel.Name = "copyrightLabel";
+            copyrightLabel.Size = new Size(134, 13);
+            copyrightLabel.TabIndex = 12;
+            copyrightLabel.Text = "MCiS © Jane Doe 2010";
             // 
             // continueButton
             // 
@@ -277,59 +277,59 @@ namespace MCiTunesSynchronizer
             registerLabel2.TabIndex = 26;
             registerLabel2.Text = "after your 30-day trial period.";
             // 
-            // label11
+            // benefitLabel2
             // 
-            label11.AutoSize = true;
-            label11.Location = new Point(72, 321);
-            label11.Name = "label11";
-            label11.Size = new Size(160, 13);
-            label11.TabIndex = 25;
-            label11.Text = "entitles you to a year of updates.";
+            benefitLabel2.AutoSize = true;
+            benefitLabel2.Location = new Point(72, 321);
+            benefitLabel2.Name = "benefitLabel2";
+            benefitLabel2.Size = new Size(160, 13);
+            benefitLabel2.TabIndex = 25;
+            benefitLabel2.Text = "entitles you to a year of updates.";
             // 
-            // label7
+            // benefitLabel1
             // 
-            label7.AutoSize = true;
-            label7.Location = new Point(55, 306);
-            label7.Name = "label7";
-            label7.Size = new Size(199, 13);
-            label7.TabIndex = 24;
-            label7.Text = "Registering removes this nag screen and";
+            benefitLabel1.AutoSize = true;
+            benefitLabel1.Location = new Point(55, 306);
+            benefitLabel1.Name = "benefitLabel1";
+            benefitLabel1.Size = new Size(199, 13);
+            benefitLabel1.TabIndex = 24;
+            benefitLabel1.Text = "Registering removes this nag screen and";
             // 
-            // label10
+            // emailLabel3
             // 
-            label10.AutoSize = true;
-            label10.Location = new Point(94, 367);
-            label10.Name = "label10";
-            label10.Size = new Size(113, 13);
-            label10.TabIndex = 23;
-            label10.Text = "Please allow 24 hours.";
+            emailLabel3.AutoSize = true;
+            emailLabel3.Location = new Point(94, 367);
+            emailLabel3.Name = "emailLabel3";
+            emailLabel3.Size = new Size(113, 13);
+            emailLabel3.TabIndex = 23;
+            emailLabel3.Text = "Please allow 24 hours.";
             // 
-            // label9
+            // emailLabel2
             // 
-            label9.AutoSize = true;
-            label9.Location = new Point(80, 352);
-            label9.Name = "label9";
-            label9.Size = new Size(138, 13);
-            label9.TabIndex = 22;
-            label9.Text = "containing your license key.";
+            emailLabel2.AutoSize = true;
+            emailLabel2.Location = new Point(80, 352);
+            emailLabel2.Name = "emailLabel2";
+            emailLabel2.Size = new Size(138, 13);
+            emailLabel2.TabIndex = 22;
+            emailLabel2.Text = "containing your license key.";
             // 
-            // label8
+            // emailLabel1
             // 
-            label8.AutoSize = true;
-            label8.Location = new Point(42, 337);
-            label8.Name = "label8";
-            label8.Size = new Size(225, 13);
-            label8.TabIndex = 21;
-            label8.Text = "On registering, you will shortly receive an email";
+            emailLabel1.AutoSize = true;
+            emailLabel1.Location = new Point(42, 337);
+            emailLabel1.Name = "emailLabel1";
+            emailLabel1.Size = new Size(225, 13);
+            emailLabel1.TabIndex = 21;
+            emailLabel1.Text = "On registering, you will shortly receive an email";
             // 
-            // label6
+            // priceLabel
             // 
-            label6.AutoSize = true;
-            label6.Location = new Point(21, 291);
-            label6.Name = "label6";
-            label6.Size = new Size(271, 13);
-            label6.TabIndex = 20;
-            label6.Text = "Registering MC && iTunes Synchronizer costs $12 (USD).";
+            priceLabel.AutoSize = true;
+            priceLabel.Location = new Point(21, 291);
+            priceLabel.Name = "priceLabel";
+            priceLabel.Size = new Size(271, 13);
+            priceLabel.TabIndex = 20;
+            priceLabel.Text = "Registering MC && iTunes Synchronizer costs $12 (USD).";
             // 
             // registerLabel1
             // 
@@ -346,16 +346,16 @@ namespace MCiTunesSynchronizer
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new Size(312, 395);
             Controls.Add(registerLabel2);
-            Controls.Add(label11);
-            Controls.Add(label7);
-            Controls.Add(label10);
-            Controls.Add(label9);
-            Controls.Add(label8);
-            Controls.Add(label6);
+            Controls.Add(benefitLabel2);
+            Controls.Add(benefitLabel1);
+            Controls.Add(emailLabel3);
+            Controls.Add(emailLabel2);
+            Controls.Add(emailLabel1);
+            Controls.Add(priceLabel);
             Controls.Add(registerLabel1);
             Controls.Add(buyButton);
             Controls.Add(licenseGroupBox);
-            Controls.Add(label1);
+            Controls.Add(copyrightLabel);
             Controls.Add(logoBox);
             Controls.Add(continueButton);
             FormBorderStyle = FormBorderStyle.FixedDialog;
